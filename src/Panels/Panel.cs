@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Panels
+{
+    /// <summary>
+    /// Абстрактный класс для панели
+    /// </summary>
+    public abstract class Panel : MonoBehaviour
+    {
+    }
+}
