@@ -1,4 +1,5 @@
 using ExUnity;
+using Data;
 using UnityEngine;
 
 namespace Managers

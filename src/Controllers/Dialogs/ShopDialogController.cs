@@ -1,5 +1,6 @@
 using System;
 using Ads.Admob;
+using Data;
 using DG.Tweening;
 using ExUnity;
 using Managers;

@@ -1,0 +1,12 @@
+namespace Managers
+{
+    /// <summary>
+    /// The sizes of a star, one per star prefab of StarsManager.
+    /// </summary>
+    public enum StarType
+    {
+        Big,
+        Mid,
+        Small
+    }
+}
