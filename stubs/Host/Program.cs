@@ -152,6 +152,8 @@ namespace Host
             {
                 var text = go.GetComponent<Text>();
                 if (text != null && text.enabled && text.color.a > 0f) screen.AppendLine($"  {Name(go)}: {text.text}");
+                var animator = go.GetComponent<Animator>();
+                if (animator != null && animator.State != null) screen.AppendLine($"  {Name(go)} <{animator.State}>");
                 var image = go.GetComponent<Image>();
                 if (image != null && image.sprite != null && !go.CompareTag("Star"))
                     screen.AppendLine($"  {Name(go)} [{image.sprite.name}]");

@@ -102,13 +102,13 @@ namespace UnityEngine
 
         public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
 
-        /// <summary>The object itself always; its children only while they are active in the hierarchy.</summary>
+        /// <summary>The object itself always; its children only while they are active in the hierarchy below it.</summary>
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             var found = new List<T>(Components.OfType<T>());
             foreach (Transform child in transform)
             {
-                if (includeInactive || child.gameObject.activeInHierarchy)
+                if (includeInactive || child.gameObject.activeSelf)
                     found.AddRange(child.gameObject.GetComponentsInChildren<T>(includeInactive));
             }
 
