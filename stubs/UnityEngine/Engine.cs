@@ -90,7 +90,7 @@ namespace UnityEngine
                 if (Message(behaviour, "Start") is IEnumerator routine) StartCoroutine((MonoBehaviour) behaviour, routine);
             }
 
-            foreach (var behaviour in Live.ToList())
+            foreach (var behaviour in Live.Where(b => b.isActiveAndEnabled).ToList())
             {
                 if (behaviour.Started && !behaviour.IsDestroyed && behaviour.isActiveAndEnabled) Message(behaviour, "Update");
             }

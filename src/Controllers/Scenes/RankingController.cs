@@ -91,12 +91,10 @@ namespace Controllers.Scenes
         {
             SingletonUnity<AudioManager>.Instance.PlayTap();
 
-            // From the game it queues level selection, yet GoToHome still runs afterwards with no
-            // else.
             if (SceneSwitcher.LastActiveScene.name.Equals("Game"))
                 SceneSwitcher.GoToLevelSelection();
-
-            SceneSwitcher.GoToHome();
+            else
+                SceneSwitcher.GoToHome();
         }
 
         public void UpdatePlayerCell(RankingProfile profile)
