@@ -1,0 +1,216 @@
+using System.Linq;
+using com.shephertz.app42.paas.sdk.csharp;
+using Controllers;
+using Controllers.Scenes;
+using Data;
+using ExUnity;
+using Managers;
+using PrefabsItems;
+using Services;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class RankingTests : GameTest
+    {
+        private static readonly LeaderboardController.CallBack Ignored = new LeaderboardController.CallBack(r => { }, e => { });
+
+        /// <summary>From Home, plays the first level without the tutorial, tapping each word's first answer.</summary>
+        private static void PlayFirstLevel()
+        {
+            PrefsManager.SetTutorialToOff();
+            foreach (var button in new[] {"Play", "Start", "Level"})
+            {
+                Do("press " + button);
+                Engine.Run(1f);
+            }
+
+            var game = Engine.AllComponents(false).OfType<GameController>().Single();
+            for (var word = 0; word < 10; word++)
+            {
+                foreach (var c in game.CurrentWordsPool.Answers[0])
+                    game.CharTilesController.GetComponentsInChildren<CharTile>().First(t => t.Char == c)
+                        .GetComponent<Button>().onClick.Invoke();
+                Engine.Run(0.5f);
+            }
+        }
+
+        /// <summary>Puts a player with a profile and a score on the server, through the server's own calls.</summary>
+        private static void PutOnServer(string name, int avatarId, int score)
+        {
+            App42API.BuildStorageService().InsertJSONDocument(RankingService.DatabaseName,
+                RankingService.ProfilesCollectionName, $"{{\"name\":\"{name}\",\"avatarId\":{avatarId}}}", Ignored);
+            App42API.BuildScoreBoardService().SaveUserScore("RankingEnglish", name, score, Ignored);
+        }
+
+        private static void OpenLeaderboard()
+        {
+            Do("press Ranking");
+            Engine.Run(0.5f);
+            Do("toggle Tabs");
+            Engine.Run(0.1f);
+        }
+
+        [Fact]
+        public void ALevelEarnsTheFirstNewBadge_OneAtATime_ByItsCondition()
+        {
+            Start();
+            Do("press Thanks");
+            PrefsManager.SetRankPoints(44);
+            PrefsManager.SetLevelState(LevelState.ZeroRank, 0, 9);
+
+            PlayFirstLevel();
+
+            Assert.Contains("dialogs: AchievementUnlockedDialog", Screen);
+            Assert.Contains("Background/Badge [Achievement0Badge]", Screen);
+            Assert.Equal("Plane", PrefsManager.GetVehicleAnim());
+            var rankingService = SingletonUnity<RankingService>.Instance;
+            Assert.Equal(1, rankingService.CheckForEarningAchievement());
+            Assert.Equal("Plane", PrefsManager.GetVehicleAnim());
+            Assert.Equal(2, rankingService.CheckForEarningAchievement());
+            Assert.Equal("Biplane", PrefsManager.GetVehicleAnim());
+            Assert.Equal(-1, rankingService.CheckForEarningAchievement());
+            Assert.True(PrefsManager.IsAchievementEarned(2));
+            Assert.False(PrefsManager.IsAchievementEarned(3));
+        }
+
+        [Fact]
+        public void RankingOpensOnAchievements_OneCellPerBadge_InTheCurrentLanguage()
+        {
+            Start();
+            PrefsManager.EarnAchievement(1);
+            Do("press Thanks");
+            Do("press Ranking");
+            Engine.Run(0.5f);
+
+            Assert.Contains("banner hidden", Engine.Reports);
+            var screen = Screen;
+            Assert.Equal(17, screen.Split('\n').Count(line => line.Contains("Achievement/Name")));
+            Assert.Contains("Achievement/Badge#1 [LockedBadge]", screen);
+            Assert.Contains("Achievement/Badge#2 [Achievement1Badge]", screen);
+            Assert.Contains("Achievement/Badge#3 [LockedBadge]", screen);
+            Assert.Contains("Achievement/Name#2: MAYAN", screen);
+            Assert.Contains("Achievement/Description#17: Space badge\nComplete chapter 10", screen);
+
+            Do("press Back");
+            Do("press Settings");
+            Do("press Language");
+            Do("press Close");
+            Engine.Run(0.5f);
+            Do("press Ranking");
+            Engine.Run(0.5f);
+            Assert.Contains("Achievement/Name#2: MAJOWIE", Screen);
+        }
+
+        [Fact]
+        public void ProfileCreation_ChecksTheNickname_ThenStoresTheProfileAndShowsItsCell()
+        {
+            PutOnServer("Rival", 4, 20);
+            Start();
+            Do("press Thanks");
+            OpenLeaderboard();
+            Assert.Contains("dialogs: RankingProfileCreationDialog", Screen);
+
+            foreach (var (nickname, message) in new[]
+            {
+                ("", "can only contains"), ("ab c", "can only contains"), ("ab", "is too short"),
+                ("abcdefghijklmnop", "is too long"), ("xAdminx", "contains banned"), ("kurw", "contains banned"),
+                ("Rival", "already taken")
+            })
+            {
+                Do("type Nickname " + nickname);
+                Do("press CreateProfile");
+                Assert.Contains("ErrorText: Nickname " + message, Screen);
+            }
+
+            Do("press RightArrow");
+            Do("press LeftArrow");
+            Do("press AvatarCell#3");
+            Do("type Nickname Tester");
+            Do("press CreateProfile");
+            Engine.Run(0.5f);
+
+            Assert.Equal("Tester", PrefsManager.GetNickname());
+            var screen = Screen;
+            Assert.Contains("dialogs: \n", screen);
+            Assert.Contains("PlayerCell/Name#3: Tester", screen);
+            Assert.Contains("PlayerCell/Avatar#3 [Avatar2]", screen);
+            Assert.Contains("Row/Name#2: Tester", screen);
+
+            Start();
+            Assert.Equal(2, SingletonUnity<RankingService>.Instance.Profile.avatarId);
+        }
+
+        [Fact]
+        public void Leaderboard_ListsTheLanguagesBoardInScoreOrder_AndFollowsRankPoints()
+        {
+            PutOnServer("Rival", 4, 20);
+            PutOnServer("Tester", 2, 0);
+            PrefsManager.SetNickname("Tester");
+            Start();
+            SingletonUnity<Player>.Instance.RankPoints = 12;
+            Do("press Thanks");
+            OpenLeaderboard();
+
+            var screen = Screen;
+            Assert.Contains("Row/Placement#1: 1\n", screen);
+            Assert.Contains("Row/Name#1: Rival\n", screen);
+            Assert.Contains("Row/Score#1: 20\n", screen);
+            Assert.Contains("Row/Avatar#1 [Avatar4]", screen);
+            Assert.Contains("Row/Name#2: Tester\n", screen);
+            Assert.Contains("PlayerCell/Placement#3: 2\n", screen);
+            Assert.Contains("PlayerCell/Score#3: 12\n", screen);
+
+            SingletonUnity<Player>.Instance.RankPoints = 25;
+            Do("toggle Tabs");
+            Do("toggle Tabs");
+            Engine.Run(0.1f);
+            Assert.Contains("Row/Name#1: Tester\n", Screen);
+            Assert.Contains("PlayerCell/Placement#3: 1\n", Screen);
+
+            Do("press Back");
+            Do("press Settings");
+            Do("press Language");
+            Do("press Close");
+            Engine.Run(0.5f);
+            OpenLeaderboard();
+            Do("toggle Tabs");
+            Engine.Run(0.1f);
+            screen = Screen;
+            Assert.DoesNotContain("Rival", screen);
+            Assert.Contains("PlayerCell/Score#2: 0\n", screen);
+        }
+
+        [Fact]
+        public void BackEscapeAndClose_GoHome_OrToLevelSelectionFromALevel()
+        {
+            Start();
+            Do("press Thanks");
+            PlayFirstLevel();
+            Do("press Later");
+            Engine.Run(0.5f);
+            Do("press Ranking");
+            Engine.Run(0.5f);
+            Do("back");
+            Engine.Run(0.5f);
+            Assert.Equal("LevelSelection", SceneManager.GetActiveScene().name);
+
+            SceneSwitcher.GoToGame();
+            SceneSwitcher.GoToRanking();
+            Do("press Back");
+            Assert.Equal("LevelSelection", SceneManager.GetActiveScene().name);
+
+            SceneSwitcher.GoToHome();
+            SceneSwitcher.GoToRanking();
+            Do("back");
+            Assert.Equal("Home", SceneManager.GetActiveScene().name);
+
+            OpenLeaderboard();
+            Do("press Close");
+            Assert.Equal("Home", SceneManager.GetActiveScene().name);
+        }
+    }
+}
