@@ -20,7 +20,8 @@ namespace UnityEngine.Events
 
         internal UnityEventBase Remapped(Func<Object, Object> map)
         {
-            var copy = (UnityEventBase) MemberwiseClone();
+            // A fresh event: listeners added in code are not part of the wiring, so a copy starts without them.
+            var copy = (UnityEventBase) Activator.CreateInstance(GetType());
             copy.Persistent = Persistent.Select(p => (map(p.Target), p.Method, p.Args)).ToList();
             return copy;
         }
