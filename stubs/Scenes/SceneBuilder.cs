@@ -283,6 +283,9 @@ namespace Scenes
                 Press("Unlock", selection.LockBlackout.transform, selection, "Unlock").transform);
             selection.NewChapterText = Label("NewChapterText", t, "NewChapter");
             selection.ComingSoonText = Label("ComingSoonText", t, "ComingSoon");
+            // The lock and the coming-soon texts start hidden, so the fade-out on activation leaves them opaque.
+            foreach (var hidden in new Component[] {selection.LockBlackout, selection.NewChapterText, selection.ComingSoonText})
+                hidden.gameObject.SetActive(false);
 
             var indicator = Add<PositionIndicator>("PositionIndicator", t);
             indicator.ActiveDotSprite = Blank<Sprite>("DotActive");
