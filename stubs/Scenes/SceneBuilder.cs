@@ -283,9 +283,10 @@ namespace Scenes
                 Press("Unlock", selection.LockBlackout.transform, selection, "Unlock").transform);
             selection.NewChapterText = Label("NewChapterText", t, "NewChapter");
             selection.ComingSoonText = Label("ComingSoonText", t, "ComingSoon");
-            // The lock and the coming-soon texts start hidden, so the fade-out on activation leaves them opaque.
-            foreach (var hidden in new Component[] {selection.LockBlackout, selection.NewChapterText, selection.ComingSoonText})
-                hidden.gameObject.SetActive(false);
+            // The lock and the coming-soon texts keep their alpha ("Finish"): hidden ones are not faded back in.
+            foreach (var kept in new Component[] {selection.LockBlackout, selection.UnlockButtonText.transform.parent,
+                         selection.UnlockButtonText, selection.NewChapterText, selection.ComingSoonText})
+                kept.gameObject.tag = "Finish";
 
             var indicator = Add<PositionIndicator>("PositionIndicator", t);
             indicator.ActiveDotSprite = Blank<Sprite>("DotActive");
