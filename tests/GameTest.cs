@@ -17,6 +17,7 @@ namespace Game.Tests
             Environment.SetEnvironmentVariable("GAME_DATA_DIR",
                 Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N")));
             Environment.SetEnvironmentVariable("LC_ALL", "en_US.UTF-8");
+            Engine.Reset();
         }
 
         protected static void Start()
