@@ -61,9 +61,9 @@ namespace Controllers
         {
             bool wasSame;
             bool containsAnswer;
+            var oldShuffle = CurrentShuffle;
             do
             {
-                var oldShuffle = CurrentShuffle;
                 Items.Shuffle();
                 var currentShuffle = CurrentShuffle;
                 wasSame = oldShuffle == currentShuffle;

@@ -104,6 +104,7 @@ namespace Controllers
             // A wrong word empties every slot and returns all letters to the rack.
             foreach (var vacantCharTile in Items)
             {
+                vacantCharTile.CharTile.Char = default(char);
                 vacantCharTile.CharTile.gameObject.SetActive(false);
             }
 
