@@ -1,5 +1,4 @@
 using System.Linq;
-using Controllers.Scenes;
 using Data;
 using ExUnity;
 using Managers;
@@ -10,8 +9,6 @@ namespace Game.Tests
 {
     public class LevelPlayTests : GameTest
     {
-        private static GameController Game => Engine.AllComponents(false).OfType<GameController>().Single();
-
         private static string Answer => Game.CurrentWordsPool.Answers[0];
 
         private static float Fill => Game.TimerBar.FillImage.fillAmount;
@@ -24,41 +21,11 @@ namespace Game.Tests
         private static string Letters(string tile) => string.Concat(Screen.Split('\n')
             .Where(l => l.Contains("/" + tile)).Select(l => l.Trim().Last()));
 
-        /// <summary>From Home to the given level of chapter 1, after the tutorial unless asked.</summary>
-        private static void OpenLevel(int level, bool tutorial = false)
-        {
-            if (!tutorial) PrefsManager.SetTutorialToOff();
-            Do("press Thanks");
-            Do("press Play");
-            Engine.Run(2f);
-            Do("press Start");
-            Engine.Run(1.5f);
-            Press("Level#" + level);
-        }
-
         /// <summary>Presses a button (the back key when null) and lets a second pass.</summary>
         private static void Press(string button)
         {
             Do(button == null ? "back" : "press " + button);
             Engine.Run(1f);
-        }
-
-        private static void Tap(string word)
-        {
-            foreach (var c in word)
-            {
-                var line = Screen.Split('\n').First(l => l.Contains("/TileLetter") && l.EndsWith(": " + c));
-                Do("press " + line.Split('/').Last().Split(':')[0]);
-            }
-        }
-
-        private static void Solve(int words = 10)
-        {
-            for (var i = 0; i < words; i++)
-            {
-                Tap(Answer);
-                Engine.Run(0.5f);
-            }
         }
 
         private static void AssertRackIsNoAnswer() =>

@@ -1,15 +1,12 @@
 using System.Linq;
 using com.shephertz.app42.paas.sdk.csharp;
 using Controllers;
-using Controllers.Scenes;
 using Data;
 using ExUnity;
 using Managers;
-using PrefabsItems;
 using Services;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
@@ -17,26 +14,6 @@ namespace Game.Tests
     public class RankingTests : GameTest
     {
         private static readonly LeaderboardController.CallBack Ignored = new LeaderboardController.CallBack(r => { }, e => { });
-
-        /// <summary>From Home, plays the first level without the tutorial, tapping each word's first answer.</summary>
-        private static void PlayFirstLevel()
-        {
-            PrefsManager.SetTutorialToOff();
-            foreach (var button in new[] {"Play", "Start", "Level"})
-            {
-                Do("press " + button);
-                Engine.Run(1f);
-            }
-
-            var game = Engine.AllComponents(false).OfType<GameController>().Single();
-            for (var word = 0; word < 10; word++)
-            {
-                foreach (var c in game.CurrentWordsPool.Answers[0])
-                    game.CharTilesController.GetComponentsInChildren<CharTile>().First(t => t.Char == c)
-                        .GetComponent<Button>().onClick.Invoke();
-                Engine.Run(0.5f);
-            }
-        }
 
         /// <summary>Puts a player with a profile and a score on the server, through the server's own calls.</summary>
         private static void PutOnServer(string name, int avatarId, int score)
@@ -58,11 +35,11 @@ namespace Game.Tests
         public void ALevelEarnsTheFirstNewBadge_OneAtATime_ByItsCondition()
         {
             Start();
-            Do("press Thanks");
             PrefsManager.SetRankPoints(44);
             PrefsManager.SetLevelState(LevelState.ZeroRank, 0, 9);
 
-            PlayFirstLevel();
+            OpenLevel(1);
+            Solve();
 
             Assert.Contains("dialogs: AchievementUnlockedDialog", Screen);
             Assert.Contains("Background/Badge [Achievement0Badge]", Screen);
@@ -188,8 +165,8 @@ namespace Game.Tests
         public void BackEscapeAndClose_GoHome_OrToLevelSelectionFromALevel()
         {
             Start();
-            Do("press Thanks");
-            PlayFirstLevel();
+            OpenLevel(1);
+            Solve();
             Do("press Later");
             Engine.Run(0.5f);
             Do("press Ranking");
