@@ -344,7 +344,6 @@ namespace UnityEngine
 
     public sealed class Coroutine : YieldInstruction
     {
-        internal bool Done;
     }
 
     public class AsyncOperation : YieldInstruction

@@ -87,7 +87,7 @@ namespace UnityEngine
             {
                 if (behaviour.Started || behaviour.IsDestroyed || !behaviour.isActiveAndEnabled) continue;
                 behaviour.Started = true;
-                if (Message(behaviour, "Start") is IEnumerator routine) StartCoroutine((MonoBehaviour) behaviour, routine);
+                Message(behaviour, "Start");
             }
 
             foreach (var behaviour in Live.Where(b => b.isActiveAndEnabled).ToList())
@@ -345,12 +345,9 @@ namespace UnityEngine
         {
             public MonoBehaviour Owner;
             public readonly Stack<IEnumerator> Stack = new Stack<IEnumerator>();
-            public Coroutine Handle;
             public int ResumeFrame;
             public float ResumeTime;
             public bool EndOfFrame;
-            public Coroutine WaitFor;
-            public AsyncOperation WaitOperation;
         }
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator enumerator)
@@ -361,22 +358,16 @@ namespace UnityEngine
                 return null;
             }
 
-            var routine = new Routine {Owner = owner, Handle = new Coroutine()};
+            var routine = new Routine {Owner = owner};
             routine.Stack.Push(enumerator);
             Routines.Add(routine);
             Advance(routine);
-            return routine.Handle;
+            return new Coroutine();
         }
 
         internal static void StopCoroutines(MonoBehaviour owner)
         {
-            foreach (var routine in Routines.Where(r => r.Owner == (object) owner).ToList()) End(routine);
-        }
-
-        private static void End(Routine routine)
-        {
-            routine.Handle.Done = true;
-            Routines.Remove(routine);
+            Routines.RemoveAll(r => r.Owner == (object) owner);
         }
 
         private static void Advance(Routine routine)
@@ -384,13 +375,11 @@ namespace UnityEngine
             routine.ResumeFrame = int.MaxValue;
             routine.ResumeTime = float.MaxValue;
             routine.EndOfFrame = false;
-            routine.WaitFor = null;
-            routine.WaitOperation = null;
             while (true)
             {
                 if (routine.Stack.Count == 0)
                 {
-                    End(routine);
+                    Routines.Remove(routine);
                     return;
                 }
 
@@ -402,7 +391,7 @@ namespace UnityEngine
                 catch (Exception e)
                 {
                     Fail(e);
-                    End(routine);
+                    Routines.Remove(routine);
                     return;
                 }
 
@@ -425,12 +414,6 @@ namespace UnityEngine
                     case WaitForEndOfFrame _:
                         routine.EndOfFrame = true;
                         return;
-                    case Coroutine other:
-                        routine.WaitFor = other;
-                        return;
-                    case AsyncOperation operation:
-                        routine.WaitOperation = operation;
-                        return;
                     default:
                         routine.ResumeFrame = Time.frameCount + 1;
                         routine.ResumeTime = 0;
@@ -446,14 +429,12 @@ namespace UnityEngine
                 if (!Routines.Contains(routine)) continue;
                 if (routine.Owner.IsDestroyed)
                 {
-                    End(routine);
+                    Routines.Remove(routine);
                     continue;
                 }
 
                 var ready = endOfFrame
                     ? routine.EndOfFrame
-                    : routine.WaitFor != null ? routine.WaitFor.Done
-                    : routine.WaitOperation != null ? routine.WaitOperation.isDone
                     : Time.frameCount >= routine.ResumeFrame && Time.time >= routine.ResumeTime;
                 if (ready) Advance(routine);
             }

@@ -259,8 +259,6 @@ namespace UnityEngine
             _parent.Children.Insert(0, this);
         }
 
-        public int GetSiblingIndex() => _parent?.Children.IndexOf(this) ?? 0;
-
         public IEnumerator GetEnumerator() => Children.ToList().GetEnumerator();
     }
 
