@@ -227,10 +227,12 @@ namespace Game.Tests
             Assert.Contains("dialogs: LevelCompleteDialog", Screen);
 
             Do("press Replay");
-            Solve();
+            Solve(9);
+            Engine.Run(61f);
+            Solve(1);
             Engine.Run(1f);
             Assert.Equal(16, player.RankPoints);
-            Assert.Contains("dialogs: LevelCompleteDialog", Screen);
+            Assert.Contains("RankIndicator [Rank0Stars]", Screen);
             Press("Continue");
             Assert.Contains("scene: ChapterComplete", Screen);
             Assert.Equal("ChapterCompleted", Sound);

@@ -39,8 +39,13 @@ namespace UI
             _running = true;
         }
 
+        /// <summary>
+        /// Gives time back only while some is left: a timer that has run out stays out.
+        /// </summary>
         public void AddTime()
         {
+            if (_timeLeft <= 0f) return;
+
             _timeLeft = Mathf.Min(Duration, _timeLeft + TimePerWord);
             UpdateFill();
         }
