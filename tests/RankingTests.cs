@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using com.shephertz.app42.paas.sdk.csharp;
 using Controllers;
@@ -86,6 +87,7 @@ namespace Game.Tests
         public void ProfileCreation_ChecksTheNickname_ThenStoresTheProfileAndShowsItsCell()
         {
             PutOnServer("Rival", 4, 20);
+            for (var i = 0; i < 50; i++) PutOnServer("Racer" + i, 0, 30 + i);
             Start();
             Do("press Thanks");
             OpenLeaderboard();
@@ -111,14 +113,23 @@ namespace Game.Tests
             Engine.Run(0.5f);
 
             Assert.Equal("Tester", PrefsManager.GetNickname());
-            var screen = Screen;
-            Assert.Contains("dialogs: \n", screen);
-            Assert.Contains("PlayerCell/Name#3: Tester", screen);
-            Assert.Contains("PlayerCell/Avatar#3 [Avatar2]", screen);
-            Assert.Contains("Row/Name#2: Tester", screen);
+            Assert.Contains("dialogs: \n", Screen);
+            AssertPlayerCell("Placement#51: 52\n", "Name#51: Tester\n", "Score#51: 0\n", "Avatar#51 [Avatar2]");
 
             Start();
-            Assert.Equal(2, SingletonUnity<RankingService>.Instance.Profile.avatarId);
+            OpenLeaderboard();
+            AssertPlayerCell("Placement#51: 52\n", "Name#51: Tester\n", "Score#51: 0\n", "Avatar#51 [Avatar2]");
+
+            Environment.SetEnvironmentVariable("LC_ALL", "pl_PL.UTF-8");
+            Start();
+            OpenLeaderboard();
+            AssertPlayerCell("Placement: \n", "Name: Tester\n", "Score: 0\n", "Avatar [Avatar2]");
+        }
+
+        private static void AssertPlayerCell(params string[] lines)
+        {
+            var screen = Screen;
+            foreach (var line in lines) Assert.Contains("PlayerCell/" + line, screen);
         }
 
         [Fact]

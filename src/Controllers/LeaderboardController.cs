@@ -61,8 +61,11 @@ namespace Controllers
         {
             var rankingService = SingletonUnity<RankingService>.Instance;
             App42API.BuildScoreBoardService().GetTopNRankers(rankingService.BoardName, TopScoresCount,
-                new CallBack(response => FindAvatars(((Game) response).GetScoreList()),
-                    exception => Debug.Log(exception.Message)));
+                new CallBack(response => FindAvatars(((Game) response).GetScoreList()), exception =>
+                {
+                    Debug.Log(exception.Message);
+                    ShowScores(new List<Game.Score>(), new List<RankingProfile>());
+                }));
         }
 
         private void FindAvatars(IList<Game.Score> scores)
@@ -85,11 +88,29 @@ namespace Controllers
             ScoresScrollRect.totalCount = rows.Count;
             ScoresScrollRect.RefillCells();
 
-            var playerRow = rows.FirstOrDefault(row => row.PlayerName == playerProfile?.name);
-            if (playerRow == null) return;
+            if (playerProfile == null) return;
 
-            playerProfile.Rank = playerRow.Placement.ToString();
-            playerProfile.Score = playerRow.Score;
+            var playerRow = rows.FirstOrDefault(row => row.PlayerName == playerProfile.name);
+            if (playerRow != null)
+            {
+                ShowPlayerCell(playerProfile, playerRow.Placement.ToString(), playerRow.Score);
+                return;
+            }
+
+            // Below the top scores, the server tells the placement; without a score on this board there is none.
+            App42API.BuildScoreBoardService().GetUserRanking(SingletonUnity<RankingService>.Instance.BoardName,
+                playerProfile.name, new CallBack(response =>
+                    {
+                        var score = ((Game) response).GetScoreList()[0];
+                        ShowPlayerCell(playerProfile, score.GetRank(), score.GetValue());
+                    },
+                    exception => ShowPlayerCell(playerProfile, null, 0)));
+        }
+
+        private static void ShowPlayerCell(RankingProfile playerProfile, string rank, double score)
+        {
+            playerProfile.Rank = rank;
+            playerProfile.Score = score;
             Helpers.FindObjectOfType<RankingController>().UpdatePlayerCell(playerProfile);
         }
 

@@ -75,16 +75,20 @@ namespace com.shephertz.app42.paas.sdk.csharp.game
         {
             private readonly string _userName;
             private readonly double _value;
+            private readonly string _rank;
 
-            internal Score(string userName, double value)
+            internal Score(string userName, double value, string rank = null)
             {
                 _userName = userName;
                 _value = value;
+                _rank = rank;
             }
 
             public string GetUserName() => _userName;
 
             public double GetValue() => _value;
+
+            public string GetRank() => _rank;
         }
     }
 
@@ -111,6 +115,19 @@ namespace com.shephertz.app42.paas.sdk.csharp.game
 
             callBack.OnSuccess(new Game(board.OrderByDescending(s => s.Value).Take(max)
                 .Select(s => new Game.Score(s.Key, s.Value)).ToList()));
+        }
+
+        /// <summary>The user's best score, placed one below everyone who scores higher.</summary>
+        public void GetUserRanking(string gameName, string userName, App42CallBack callBack)
+        {
+            if (!App42Store.Load().Boards.TryGetValue(gameName, out var board) || !board.TryGetValue(userName, out var best))
+            {
+                callBack.OnException(new App42NotFoundException("No score of " + userName + " in the game " + gameName + "."));
+                return;
+            }
+
+            var rank = (board.Values.Count(value => value > best) + 1).ToString();
+            callBack.OnSuccess(new Game(new List<Game.Score> {new Game.Score(userName, best, rank)}));
         }
     }
 }
