@@ -32,6 +32,16 @@ namespace Game.Tests
             Engine.Run(0.1f);
         }
 
+        /// <summary>From the ranking screen, back Home, to the next language in Settings.</summary>
+        private static void SwitchLanguage()
+        {
+            Do("press Back");
+            Do("press Settings");
+            Do("press Language");
+            Do("press Close");
+            Engine.Run(0.5f);
+        }
+
         [Fact]
         public void ALevelEarnsTheFirstNewBadge_OneAtATime_ByItsCondition()
         {
@@ -73,11 +83,7 @@ namespace Game.Tests
             Assert.Contains("Achievement/Name#2: MAYAN", screen);
             Assert.Contains("Achievement/Description#17: Space badge\nComplete chapter 10", screen);
 
-            Do("press Back");
-            Do("press Settings");
-            Do("press Language");
-            Do("press Close");
-            Engine.Run(0.5f);
+            SwitchLanguage();
             Do("press Ranking");
             Engine.Run(0.5f);
             Assert.Contains("Achievement/Name#2: MAJOWIE", Screen);
@@ -159,11 +165,7 @@ namespace Game.Tests
             Assert.Contains("Row/Name#1: Tester\n", Screen);
             Assert.Contains("PlayerCell/Placement#3: 1\n", Screen);
 
-            Do("press Back");
-            Do("press Settings");
-            Do("press Language");
-            Do("press Close");
-            Engine.Run(0.5f);
+            SwitchLanguage();
             OpenLeaderboard();
             Do("toggle Tabs");
             Engine.Run(0.1f);
