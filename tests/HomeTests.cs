@@ -33,6 +33,7 @@ namespace Game.Tests
             Start();
             Assert.Contains("Background/Item0 [DayActive]", Screen);
             Do("press Thanks");
+            Assert.Throws<InvalidOperationException>(() => Do("press Thanks"));
             Engine.Run(0.5f);
             Assert.Equal(22, Fuel);
             Assert.Equal(1, PrefsManager.GetDailyBonusDay());

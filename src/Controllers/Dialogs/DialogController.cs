@@ -71,10 +71,15 @@ namespace Controllers.Dialogs
 
         /// <summary>
         /// The object is destroyed only after the closing tween completes. Subclasses run their own
-        /// logic around this call.
+        /// logic around this call. Its buttons take no more taps meanwhile, so nothing runs twice.
         /// </summary>
         public virtual void Close()
         {
+            foreach (var button in GetComponentsInChildren<Button>())
+            {
+                button.interactable = false;
+            }
+
             SingletonUnity<AudioManager>.Instance.PlayTap();
             DoClosingAnimation(() => { Destroy(gameObject); });
         }
