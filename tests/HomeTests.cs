@@ -103,6 +103,26 @@ namespace Game.Tests
             Assert.Equal(0f, audio.SoundSource.volume);
             Assert.Contains("MusicSwitch [SwitchOff]", Screen);
 
+            // Home starts the theme on each visit while the music is off: the next track comes a minute
+            // after the last start only, not after the one before too.
+            var replayed = 0f;
+            for (var visit = 0; visit < 2; visit++)
+            {
+                Do("press Close");
+                Do("press Play");
+                Engine.Run(2f);
+                Do("back");
+                replayed = Time.time;
+                Do("press Settings");
+                Do("toggle MusicSwitch");
+                Do("toggle MusicSwitch");
+            }
+
+            Engine.Run(replayed + 59.5f - Time.time);
+            Assert.False(audio.MusicSource.isPlaying);
+            Engine.Run(1f);
+            Assert.True(audio.MusicSource.isPlaying);
+
             Start();
             Do("press Settings");
             Assert.False(Find<Toggle>("MusicSwitch").isOn);

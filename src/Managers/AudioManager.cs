@@ -121,8 +121,8 @@ namespace Managers
         }
 
         /// <summary>
-        /// Pauses only the sources that are switched on. The saved prefs stay as they are, so
-        /// RevertAudio can bring back the same state.
+        /// Pauses only the sources that are switched on, and the switch to the next track with the
+        /// music. The saved prefs stay as they are, so RevertAudio can bring back the same state.
         /// </summary>
         public void MuteAudio()
         {
@@ -134,6 +134,7 @@ namespace Managers
             if (IsMusicOn)
             {
                 MusicSource.Pause();
+                CancelInvoke("PlayNextMusic");
             }
         }
 
@@ -147,14 +148,15 @@ namespace Managers
             if (IsMusicOn)
             {
                 MusicSource.Play();
+                Invoke("PlayNextMusic", Mathf.Floor(MusicSource.clip.length - MusicSource.time));
             }
         }
 
         public void PlayMusicClip(AudioClip audioClip)
         {
             // Schedules the next track for when this clip ends, rounded down to whole seconds. A
-            // 93.7 s clip switches at 93 s. Calling this again adds another Invoke without
-            // cancelling the earlier one.
+            // 93.7 s clip switches at 93 s. A switch still pending for an earlier clip is dropped.
+            CancelInvoke("PlayNextMusic");
             Invoke("PlayNextMusic", Mathf.Floor(audioClip.length));
 
             MusicSource.clip = audioClip;

@@ -384,6 +384,9 @@ namespace UnityEngine
 
         public bool isPlaying { get; private set; }
 
+        /// <summary>The playback position in seconds: no sound plays here, so it stays where it was set.</summary>
+        public float time;
+
         /// <summary>The last one-shot clip, for a look at what sounded.</summary>
         public AudioClip LastOneShot { get; private set; }
 

@@ -337,7 +337,8 @@ namespace UnityEngine
         internal static void Invoke(MonoBehaviour target, string method, float delay) =>
             Invokes.Add((Time.time + delay, target, method));
 
-        internal static void CancelInvoke(MonoBehaviour target) => Invokes.RemoveAll(i => i.Target == target);
+        internal static void CancelInvoke(MonoBehaviour target, string method) =>
+            Invokes.RemoveAll(i => i.Target == target && i.Method == method);
 
         // ----- coroutines -----
 
