@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using Controllers.Scenes;
 using Data;
 using ExUnity;
 using Managers;
@@ -84,6 +85,10 @@ namespace Game.Tests
             Engine.Run(2f);
             Assert.Contains("ChapterText: CHAPTER 2", Screen);
 
+            var moon = Engine.AllComponents(false).OfType<ChapterSelectionController>().Single().MoonImage.transform;
+            var sky = moon.position;
+            Do("press Start");
+            Engine.Run(0.1f);
             Do("press Start");
             Engine.Run(2f);
             Assert.Equal("LevelSelection", SceneManager.GetActiveScene().name);
@@ -106,6 +111,7 @@ namespace Game.Tests
             Do("back");
             Engine.Run(2f);
             Assert.Contains("ChapterText: CHAPTER 2", Screen);
+            Assert.Equal(sky, moon.position);
 
             PrefsManager.SetLevelState(LevelState.OneRank, 1, 0);
             PrefsManager.SetLevelState(LevelState.ThreeRank, 1, 1);

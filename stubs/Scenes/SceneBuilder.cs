@@ -266,6 +266,9 @@ namespace Scenes
             Sky(t);
             selection.MoonImage = Picture("Moon", t, "Moon", "Chapter");
             selection.CloudsImage = Picture("Clouds", t, "Clouds", "Chapter");
+            // The moon and the clouds sit up in the sky: ResetPositions reads a zero position as never stored.
+            selection.MoonImage.transform.localPosition = new Vector3(0f, 700f, 0f);
+            selection.CloudsImage.transform.localPosition = new Vector3(0f, 400f, 0f);
             selection.CloudsImage2 = Picture("Clouds2", t, "Clouds", "Chapter");
             selection.GroundImage = Picture("Ground", t, null, "Chapter");
             selection.GroundImage2 = Picture("Ground2", t, null, "Chapter");

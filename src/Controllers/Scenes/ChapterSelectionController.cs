@@ -39,6 +39,7 @@ namespace Controllers.Scenes
 			var admob = ExUnity.SingletonUnity<Ads.Admob.AdmobController>.Instance;
 			if (admob.IsReadyBanner()) admob.ShowBanner();
 
+			_isLeaving = false;
 			ResetPositions();
 			UpdateChaptersControls();
 			StartCoroutine(FadeInChapter());
@@ -334,7 +335,10 @@ namespace Controllers.Scenes
 
 		public void Play()
 		{
-			if (IsSliding) return;
+			// The Start button stays tappable while the scene fades and moves out, so a second
+			// tap is ignored until the scene is shown again.
+			if (IsSliding || _isLeaving) return;
+			_isLeaving = true;
 
 			ExUnity.SingletonUnity<Managers.AudioManager>.Instance.PlayTap();
 
@@ -378,6 +382,7 @@ namespace Controllers.Scenes
 		private Vector3 _originalGroundPosition;
 		private Vector3 _originalMoonPosition = Vector3.zero;
 		private Vector3 _originalCloudsPosition = Vector3.zero;
+		private bool _isLeaving;
 		public Chapters Chapters;
 
 		public Image BackgroundImage;
