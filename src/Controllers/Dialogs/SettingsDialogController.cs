@@ -99,11 +99,12 @@ namespace Controllers.Dialogs
             }
 
             UpdateLocalization();
-            // Each lookup covers one scene that may be loaded while the dialog is open.
-            Helpers.FindObjectOfType<HomeController>().UpdateLocalization();
-            Helpers.FindObjectOfType<ChapterSelectionController>().UpdateLocalization();
-            Helpers.FindObjectOfType<GameController>().UpdateLanguage();
-            Helpers.FindObjectOfType<ChapterCompleteController>().UpdateLocalization();
+            // Each lookup covers one scene that may be loaded while the dialog is open; a scene
+            // that is not loaded has nothing to refresh.
+            Helpers.FindObjectOfType<HomeController>()?.UpdateLocalization();
+            Helpers.FindObjectOfType<ChapterSelectionController>()?.UpdateLocalization();
+            Helpers.FindObjectOfType<GameController>()?.UpdateLanguage();
+            Helpers.FindObjectOfType<ChapterCompleteController>()?.UpdateLocalization();
 
             Words.RequireReload = true;
 
