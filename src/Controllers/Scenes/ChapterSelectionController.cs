@@ -126,6 +126,9 @@ namespace Controllers.Scenes
 			var texts = GetComponentsInChildren<Text>();
 			foreach (var text in texts)
 			{
+				// "Finish" texts keep their alpha, as in FadeOutAllNow.
+				if (text.CompareTag("Finish")) continue;
+
 				text.DOFade(0.4f, 0.325f).OnComplete(() =>
 				{
 					text.transform.DOScale(1.085f, 0.21666665f).OnComplete(() => { text.transform.DOScale(1f, 0.21666665f); });
