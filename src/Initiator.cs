@@ -77,14 +77,14 @@ public class Initiator : SingletonUnity<Initiator>
     {
         Debug.Log("Generate positions for levels");
 
-        // This return leaves the whole loop, not just the current chapter. Chapters after the
-        // first generated one are skipped, and so is the save below.
+        // A chapter whose positions are already generated is skipped; the ones after it still
+        // get theirs, and the save below runs.
         for (var chapterId = 0; chapterId < 10; ++chapterId)
         {
             // already generated
             if (PrefsManager.AreLevelPositionsGeneratedForChapter(chapterId))
             {
-                return;
+                continue;
             }
 
             var previousPosition = -1;
