@@ -30,9 +30,9 @@ namespace Managers
 
             _rectTransform = this.transform as RectTransform;
 
-            // The integer Random.Range excludes its upper bound, but with both set to 3 it always
-            // returns 3.
-            int meteorsCount = Random.Range(MinMeteorsCount, MaxMeteorsCount);
+            // The integer Random.Range excludes its upper bound, so one is added to reach the
+            // maximum; with both set to 3 it always returns 3.
+            int meteorsCount = Random.Range(MinMeteorsCount, MaxMeteorsCount + 1);
             for (int i = 0; i < meteorsCount; i++)
             {
                 CreateItem();
@@ -48,11 +48,13 @@ namespace Managers
 
         public void Stop()
         {
-            // The cycle lives in tween OnComplete callbacks, so DOKill is what breaks the chain.
+            // The cycle lives in tween OnComplete callbacks, so DOKill is what breaks the chain. The
+            // fall moves the transform, so its tween is killed too.
             foreach (var m in Items)
             {
                 m.StopAllCoroutines();
                 m.DOKill();
+                m.transform.DOKill();
             }
         }
 
@@ -62,6 +64,7 @@ namespace Managers
             {
                 m.StopAllCoroutines();
                 m.DOKill();
+                m.transform.DOKill();
                 // Only the alpha of 0 matters here: the first fade starts from invisible.
                 m.color = new Color(255, 255, 255, 0);
                 StartCoroutine(DoRandomFalling(m));

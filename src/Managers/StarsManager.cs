@@ -28,8 +28,8 @@ namespace Managers
             base.Init();
             _rectTransform = this.transform as RectTransform;
 
-            // The upper bound is exclusive, so this creates 30 to 39 stars.
-            int starsCount = Random.Range(MinStarsCount, MaxStarsCount);
+            // The upper bound is exclusive, so one is added: this creates 30 to 40 stars.
+            int starsCount = Random.Range(MinStarsCount, MaxStarsCount + 1);
             for (int i = 0; i < starsCount; i++)
             {
                 // Sets ItemPrefab before CreateItem so this iteration's star uses the size just
