@@ -12,9 +12,9 @@ namespace Others
     {
         public static bool IsAppInstalled(string packageName)
         {
-            var up = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-            var ca = up.GetStatic<AndroidJavaObject>("currentActivity");
-            var packageManager = ca.Call<AndroidJavaObject>("getPackageManager");
+            using var up = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+            using var ca = up.GetStatic<AndroidJavaObject>("currentActivity");
+            using var packageManager = ca.Call<AndroidJavaObject>("getPackageManager");
             // A null launch intent, or an exception from the lookup, both count as not installed.
             AndroidJavaObject launchIntent = null;
             try
@@ -26,7 +26,10 @@ namespace Others
                 Debug.Log("exception" + e.Message);
             }
 
-            return launchIntent != null;
+            using (launchIntent)
+            {
+                return launchIntent != null;
+            }
         }
 
         public static bool IsFacebookInstalled()

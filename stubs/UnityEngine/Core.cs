@@ -431,8 +431,12 @@ namespace UnityEngine
     }
 
     /// <summary>The device's Java bridge: a phone with no other app installed.</summary>
-    public class AndroidJavaObject
+    public class AndroidJavaObject : IDisposable
     {
+        public void Dispose()
+        {
+        }
+
         public T Call<T>(string methodName, params object[] args) =>
             methodName == "getLaunchIntentForPackage" ? default : (T) (object) new AndroidJavaObject();
     }
