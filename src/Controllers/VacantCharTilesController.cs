@@ -59,20 +59,20 @@ namespace Controllers
                 if (!vacantCharTile.CharTile.IsActive) return;
             }
 
-            var sb = new StringBuilder();
+            var stringBuilder = new StringBuilder();
             foreach (var vacantCharTile in Items)
             {
                 var charTile = vacantCharTile.CharTile;
 
-                sb.Append(charTile.Char);
+                stringBuilder.Append(charTile.Char);
             }
 
-            var playerAnswer = sb.ToString();
+            var playerAnswer = stringBuilder.ToString();
             var gameController = GetComponentInParent<GameController>();
             var correctAnswers = gameController.CurrentWordsPool.Answers;
 
             // Any accepted answer counts, not just the first one that hints use.
-            if (correctAnswers.Any(x => x == playerAnswer))
+            if (correctAnswers.Any(answer => answer == playerAnswer))
             {
                 // Both outcomes run as coroutines on the dispatcher so the 0.25 s feedback delay
                 // can pass.

@@ -50,24 +50,24 @@ namespace Managers
         {
             // The cycle lives in tween OnComplete callbacks, so DOKill is what breaks the chain. The
             // fall moves the transform, so its tween is killed too.
-            foreach (var m in Items)
+            foreach (var meteor in Items)
             {
-                m.StopAllCoroutines();
-                m.DOKill();
-                m.transform.DOKill();
+                meteor.StopAllCoroutines();
+                meteor.DOKill();
+                meteor.transform.DOKill();
             }
         }
 
         private void ResetMeteors()
         {
-            foreach (var m in Items)
+            foreach (var meteor in Items)
             {
-                m.StopAllCoroutines();
-                m.DOKill();
-                m.transform.DOKill();
+                meteor.StopAllCoroutines();
+                meteor.DOKill();
+                meteor.transform.DOKill();
                 // Only the alpha of 0 matters here: the first fade starts from invisible.
-                m.color = new Color(255, 255, 255, 0);
-                StartCoroutine(DoRandomFalling(m));
+                meteor.color = new Color(255, 255, 255, 0);
+                StartCoroutine(DoRandomFalling(meteor));
             }
         }
 

@@ -124,16 +124,16 @@ namespace Managers
         public static int GetRankPoints()
         {
             // Rank points are stored per language, so each language keeps its own total.
-            var constLanguageId = (int) LanguageManager.Instance.CurrentLanguage.Id;
-            var key = Xifrat.Encrypt($"RankPoints_{constLanguageId}");
+            var languageId = (int) LanguageManager.Instance.CurrentLanguage.Id;
+            var key = Xifrat.Encrypt($"RankPoints_{languageId}");
             var value = PlayerPrefs.GetString(key, Xifrat.Encrypt(0));
             return Xifrat.Decrypt(value).ToInt();
         }
 
         public static void SetRankPoints(int rankPoints)
         {
-            var constLanguageId = (int) LanguageManager.Instance.CurrentLanguage.Id;
-            var key = Xifrat.Encrypt($"RankPoints_{constLanguageId}");
+            var languageId = (int) LanguageManager.Instance.CurrentLanguage.Id;
+            var key = Xifrat.Encrypt($"RankPoints_{languageId}");
             PlayerPrefs.SetString(key, Xifrat.Encrypt(rankPoints));
             PlayerPrefs.Save();
         }
@@ -166,8 +166,8 @@ namespace Managers
 
         public static ChapterState GetChapterState(int id)
         {
-            var constLanguageId = (int) LanguageManager.Instance.CurrentLanguage.Id;
-            var key = Xifrat.Encrypt($"C{id}_{constLanguageId}");
+            var languageId = (int) LanguageManager.Instance.CurrentLanguage.Id;
+            var key = Xifrat.Encrypt($"C{id}_{languageId}");
             // Chapter 0 defaults to 0, so the first chapter is open from the start; every other
             // chapter defaults to -1.
             var valueString = id == 0 ? Xifrat.Encrypt(0) : Xifrat.Encrypt(-1);
@@ -181,8 +181,8 @@ namespace Managers
             // never reset to 0.
             if (GetChapterState(id) == ChapterState.Locked)
             {
-                var constLanguageId = (int) LanguageManager.Instance.CurrentLanguage.Id;
-                var key = Xifrat.Encrypt($"C{id}_{constLanguageId}");
+                var languageId = (int) LanguageManager.Instance.CurrentLanguage.Id;
+                var key = Xifrat.Encrypt($"C{id}_{languageId}");
                 var value = Xifrat.Encrypt(0);
                 PlayerPrefs.SetString(key, value);
                 PlayerPrefs.Save();
@@ -191,9 +191,9 @@ namespace Managers
 
         public static LevelState GetLevelState(int chapterId, int levelId)
         {
-            var constLanguageId = (int) LanguageManager.Instance.CurrentLanguage.Id;
+            var languageId = (int) LanguageManager.Instance.CurrentLanguage.Id;
             // The level key also includes the language, so progress is kept apart per language.
-            var key = Xifrat.Encrypt($"C{chapterId}L{levelId}_{constLanguageId}");
+            var key = Xifrat.Encrypt($"C{chapterId}L{levelId}_{languageId}");
             // The default of -2 is stored for levels that have no saved state.
             var value = PlayerPrefs.GetString(key, Xifrat.Encrypt(-2));
             return (LevelState) Xifrat.Decrypt(value).ToInt();
@@ -201,8 +201,8 @@ namespace Managers
 
         public static void SetLevelState(LevelState levelState, int chapterId, int levelId)
         {
-            var constLanguageId = (int) LanguageManager.Instance.CurrentLanguage.Id;
-            var key = Xifrat.Encrypt($"C{chapterId}L{levelId}_{constLanguageId}");
+            var languageId = (int) LanguageManager.Instance.CurrentLanguage.Id;
+            var key = Xifrat.Encrypt($"C{chapterId}L{levelId}_{languageId}");
             var value = Xifrat.Encrypt((int) levelState);
             PlayerPrefs.SetString(key, value);
             PlayerPrefs.Save();

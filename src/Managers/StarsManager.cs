@@ -47,21 +47,21 @@ namespace Managers
 
         public void Stop()
         {
-            foreach (var s in Items)
+            foreach (var star in Items)
             {
-                s.StopAllCoroutines();
-                s.DOKill();
+                star.StopAllCoroutines();
+                star.DOKill();
             }
         }
 
         private void ResetStars()
         {
-            foreach (var s in Items)
+            foreach (var star in Items)
             {
-                s.StopAllCoroutines();
-                s.DOKill();
-                s.color = new Color(255, 255, 255, 0);
-                StartCoroutine(DoRandomFade(s));
+                star.StopAllCoroutines();
+                star.DOKill();
+                star.color = new Color(255, 255, 255, 0);
+                StartCoroutine(DoRandomFade(star));
             }
         }
 

@@ -12,9 +12,9 @@ namespace Others
     {
         public static bool IsAppInstalled(string packageName)
         {
-            using var up = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-            using var ca = up.GetStatic<AndroidJavaObject>("currentActivity");
-            using var packageManager = ca.Call<AndroidJavaObject>("getPackageManager");
+            using var unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+            using var currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+            using var packageManager = currentActivity.Call<AndroidJavaObject>("getPackageManager");
             // A null launch intent, or an exception from the lookup, both count as not installed.
             AndroidJavaObject launchIntent = null;
             try
@@ -40,8 +40,8 @@ namespace Others
         public static void OpenFacebookPage()
         {
             const string url = "https://www.facebook.com/examplestudio/";
-            var fb = $"fb://facewebmodal/f?href={url}";
-            Application.OpenURL(IsFacebookInstalled() ? fb : url);
+            var facebookAppUrl = $"fb://facewebmodal/f?href={url}";
+            Application.OpenURL(IsFacebookInstalled() ? facebookAppUrl : url);
         }
 
         public static void OpenRatePage()

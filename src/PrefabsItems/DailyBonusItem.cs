@@ -25,8 +25,8 @@ namespace PrefabsItems
         {
             // The day number comes from the last character of the object's name plus 1, so "Item0"
             // shows day 1; names must end in a digit.
-            var value = Convert.ToInt32(gameObject.name.Last().ToString()) + 1;
-            DayText.text = LanguageManager.Instance.GetLocalizedValue("Day") + $" {value}";
+            var day = Convert.ToInt32(gameObject.name.Last().ToString()) + 1;
+            DayText.text = LanguageManager.Instance.GetLocalizedValue("Day") + $" {day}";
         }
     }
 }

@@ -11,7 +11,7 @@ namespace Controllers.Scenes
     public class LoadingController : MonoBehaviour
     {
         private const int Operations = 6;
-        private readonly AsyncOperation[] _ao = new AsyncOperation[Operations];
+        private readonly AsyncOperation[] _loadOperations = new AsyncOperation[Operations];
         private readonly string[] _scenesToLoad =
         {
             "Home",
@@ -34,13 +34,13 @@ namespace Controllers.Scenes
             SceneManager.sceneLoaded += OnSceneLoaded;
 
             // Home loads first, alone, before the rest start.
-            _ao[0] = SceneManager.LoadSceneAsync(_scenesToLoad[0], LoadSceneMode.Additive);
-            while (!_ao[0].isDone)
+            _loadOperations[0] = SceneManager.LoadSceneAsync(_scenesToLoad[0], LoadSceneMode.Additive);
+            while (!_loadOperations[0].isDone)
             {
                 yield return null;
             }
 
-            for (var i = 1; i < _ao.Length; ++i)
+            for (var i = 1; i < _loadOperations.Length; ++i)
             {
                 // Each load starts after end of frame, so the slots fill in later and may still be
                 // null.
@@ -49,12 +49,12 @@ namespace Controllers.Scenes
 
             // Only the last scene is awaited; the earlier ones were started first but could in
             // principle finish later.
-            while (_ao[_ao.Length - 1] == null)
+            while (_loadOperations[_loadOperations.Length - 1] == null)
             {
                 yield return null;
             }
 
-            while (!_ao[_ao.Length - 1].isDone)
+            while (!_loadOperations[_loadOperations.Length - 1].isDone)
             {
                 yield return null;
             }
@@ -85,8 +85,8 @@ namespace Controllers.Scenes
         {
             yield return new WaitForEndOfFrame();
 
-            _ao[i] = SceneManager.LoadSceneAsync(_scenesToLoad[i], LoadSceneMode.Additive);
-            while (!_ao[i].isDone)
+            _loadOperations[i] = SceneManager.LoadSceneAsync(_scenesToLoad[i], LoadSceneMode.Additive);
+            while (!_loadOperations[i].isDone)
             {
                 yield return null;
             }
