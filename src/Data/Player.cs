@@ -102,10 +102,10 @@ namespace Data
                 return wordsPools.Take(10).ToList();
 
             // Repeat
-            var multiplier = 10 - wordsPoolCount;
+            var missingCount = 10 - wordsPoolCount;
             // Pads a short list to exactly 10 by repeating the front; e.g. 7 pools add copies of
             // pools 0 to 2. With fewer than 5 this indexes past the original items.
-            for (var i = 0; i < multiplier; ++i)
+            for (var i = 0; i < missingCount; ++i)
             {
                 wordsPools.Add(wordsPools[i]);
             }

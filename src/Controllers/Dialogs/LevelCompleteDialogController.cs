@@ -139,10 +139,10 @@ namespace Controllers.Dialogs
 
             var player = SingletonUnity<Player>.Instance;
 
-            var hideLevelsInChapter = showingLevels[player.CurrentChapter];
+            var showingLevelsInChapter = showingLevels[player.CurrentChapter];
             // The -1 turns one-based entries into zero-based levels. For example, chapter 0 shows
             // ads after CurrentLevel 0, 2 and 6.
-            var canShow = hideLevelsInChapter.Any(showAtLevel => showAtLevel - 1 == player.CurrentLevel);
+            var canShow = showingLevelsInChapter.Any(showAtLevel => showAtLevel - 1 == player.CurrentLevel);
             if (!canShow)
             {
                 return;

@@ -210,26 +210,26 @@ namespace Controllers.Scenes
 			var screenWidth = (float)Screen.width;
 			// With next = true the current scene leaves to -Screen.width and the incoming one
 			// starts at +Screen.width. With next = false the sides are swapped.
-			var leftPositionX = next ? -screenWidth : screenWidth;
-			var rightPositionX = next ? screenWidth : -screenWidth;
-			var moveRight1 = BackgroundImage2.transform.DOMoveX(rightPositionX, 0f);
-			var moveRight2 = CloudsImage2.transform.DOMoveX(rightPositionX, 0f);
-			var moveRight3 = GroundImage2.transform.DOMoveX(rightPositionX, 0f);
+			var leavingPositionX = next ? -screenWidth : screenWidth;
+			var incomingPositionX = next ? screenWidth : -screenWidth;
+			var placeIncomingBackground = BackgroundImage2.transform.DOMoveX(incomingPositionX, 0f);
+			var placeIncomingClouds = CloudsImage2.transform.DOMoveX(incomingPositionX, 0f);
+			var placeIncomingGround = GroundImage2.transform.DOMoveX(incomingPositionX, 0f);
 			// The zero-length moves only run in the sequence, so the 0.3 s slide starts after the
 			// incoming images are placed off-screen.
-			DOTween.Sequence().Join(moveRight1).Join(moveRight2).Join(moveRight3).OnComplete(() =>
+			DOTween.Sequence().Join(placeIncomingBackground).Join(placeIncomingClouds).Join(placeIncomingGround).OnComplete(() =>
 			{
-				var moveLeft1 = BackgroundImage.transform.DOMoveX(leftPositionX, 0.3f);
-				var moveLeft2 = CloudsImage.transform.DOMoveX(leftPositionX, 0.3f);
-				var moveLeft3 = GroundImage.transform.DOMoveX(leftPositionX, 0.3f);
+				var moveOutBackground = BackgroundImage.transform.DOMoveX(leavingPositionX, 0.3f);
+				var moveOutClouds = CloudsImage.transform.DOMoveX(leavingPositionX, 0.3f);
+				var moveOutGround = GroundImage.transform.DOMoveX(leavingPositionX, 0.3f);
 
 
-				var moveLeftTween1 = BackgroundImage2.transform.DOMoveX(0f, 0.3f);
-				var moveLeftTween2 = CloudsImage2.transform.DOMoveX(0f, 0.3f);
-				var moveLeftTween3 = GroundImage2.transform.DOMoveX(0f, 0.3f);
+				var moveInBackground = BackgroundImage2.transform.DOMoveX(0f, 0.3f);
+				var moveInClouds = CloudsImage2.transform.DOMoveX(0f, 0.3f);
+				var moveInGround = GroundImage2.transform.DOMoveX(0f, 0.3f);
 				// The chapter index has already changed, so UpdateChaptersControls snaps the main
 				// images back and shows the new chapter's sprites there.
-				DOTween.Sequence().Join(moveLeft1).Join(moveLeft2).Join(moveLeft3).Join(moveLeftTween1).Join(moveLeftTween2).Join(moveLeftTween3).OnComplete(UpdateChaptersControls);
+				DOTween.Sequence().Join(moveOutBackground).Join(moveOutClouds).Join(moveOutGround).Join(moveInBackground).Join(moveInClouds).Join(moveInGround).OnComplete(UpdateChaptersControls);
 			});
 		}
 
