@@ -151,10 +151,8 @@ namespace Data
         public List<WordsPool> GetWordsPool(int chapterId, int levelId)
         {
             // This is a linear scan, so the result matches an indexer lookup on the same key.
-            var wordsPool = _wordsPools.
+            return _wordsPools.
                 First(x => x.Key.Item1 == chapterId && x.Key.Item2 == levelId).Value;
-
-            return wordsPool;
         }
     }
 

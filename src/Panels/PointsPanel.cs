@@ -29,8 +29,7 @@ namespace Panels
             if (PauseButton != null)
             {
                 var activeScene = SceneManager.GetActiveScene();
-                var flag = activeScene.name == "Game";
-                PauseButton.gameObject.SetActive(flag);
+                PauseButton.gameObject.SetActive(activeScene.name == "Game");
             }
 
             UpdatePoints(SingletonUnity<Player>.Instance.RankPoints);
