@@ -29,17 +29,17 @@ namespace PrefabsItems
         /// <summary>
         /// Метод для вызова при нажатии
         /// </summary>
-        /// <param name="fromWorldPool">Из набора слова ?</param>
-        public void OnClick(bool fromWorldPool)
+        /// <param name="fromWordPool">Из набора слова ?</param>
+        public void OnClick(bool fromWordPool)
         {
             var gameController = GetComponentInParent<GameController>();
             // Taps are ignored while tutorial steps remain.
             if (gameController.TutorialSteps.Count > 0) return;
 
             gameObject.SetActive(false);
-            if (fromWorldPool)
+            if (fromWordPool)
             {
-                // A tile tapped in the word goes back to the letter pool.
+                // A tile tapped in the letter pool fills the first empty answer slot.
                 gameController.VacantCharTilesController.AddChar(Char);
             }
             else
