@@ -111,11 +111,11 @@ namespace Controllers.Dialogs
             });
         }
 
-        public void Buy(int i)
+        public void Buy(int productIndex)
         {
             SingletonUnity<AudioManager>.Instance.PlayTap();
             // The product id is "afuel" followed by the button's index, for example "afuel2".
-            SingletonUnity<Purchaser>.Instance.BuyProductId($"afuel{i}");
+            SingletonUnity<Purchaser>.Instance.BuyProductId($"afuel{productIndex}");
         }
 
         /// <summary>
